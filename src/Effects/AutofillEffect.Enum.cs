@@ -1,0 +1,12 @@
+/*
+ * Kinds of login content for AutofillEffect; None is the default value.
+ */
+namespace OBLAVIK.XamarinApp.Effects
+{
+	public enum AutofillContentType
+	{
+		None,
+		Username,
+		Password
+	}
+}
