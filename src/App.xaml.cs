@@ -41,10 +41,10 @@ namespace OBLAVIK.XamarinApp
 			// The message bus is a single instance, so any earlier "App" subscriptions are removed
 			// before these are added and each message is handled once.
 			messageBus.UnSubscribe("App");
-			messageBus.Subscribe<UserLoggedInMessage>(UserLoggedInMessageHandler, "App");
-			messageBus.Subscribe<UserLogoutMessage>(UserLogoutMessageHandler, "App");
-			messageBus.Subscribe<OpenBookingDetailMessage>(OpenBookingDetailHandler, "App");
-			messageBus.Subscribe<OpenBookingsPageMessage>(OpenBookingsHandler, "App");
+			messageBus.Subscribe<UserLoggedInMessage>(UserLoggedInMessageHandler, new[] { "App" });
+			messageBus.Subscribe<UserLogoutMessage>(UserLogoutMessageHandler, new[] { "App" });
+			messageBus.Subscribe<OpenBookingDetailMessage>(OpenBookingDetailHandler, new[] { "App" });
+			messageBus.Subscribe<OpenBookingsPageMessage>(OpenBookingsHandler, new[] { "App" });
 		}
 
 		protected override void OnStart ()

@@ -82,6 +82,10 @@ namespace OBLAVIK.XamarinApp
 			ContainerBuilder.RegisterType<PushNotificationService>()
 				.As<IPushNotificationService>();
 
+			// Autofill
+			ContainerBuilder.RegisterType<DefaultAutofillManager>()
+				.As<IAutofillManager>();
+
 		}
 	}
 }

@@ -25,5 +25,10 @@ namespace OBLAVIK.XamarinApp.ModelViews
         public BaseVM()
         {
         }
+
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
     }
 }

@@ -7,6 +7,7 @@
  */
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
+using ImageSourceConverter = FFImageLoading.Forms.ImageSourceConverter;
 using OBLAVIK.XamarinApp.Model;
 using OBLAVIK.XamarinApp.Models;
 using Xamarin.Forms;

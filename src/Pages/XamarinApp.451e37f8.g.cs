@@ -8,7 +8,7 @@ namespace OBLAVIK.XamarinApp.Pages {
         private void InitializeComponent() {
             var buttonLikeStyle = new Style(typeof(StackLayout));
             buttonLikeStyle.Setters.Add(new Setter { Property = StackLayout.SpacingProperty, Value = 5d });
-            buttonLikeStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(10d) });
+            buttonLikeStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(10d) });
             buttonLikeStyle.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 30d });
             buttonLikeStyle.Setters.Add(new Setter { Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal });
             buttonLikeStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex("#4A5D97") });

@@ -72,5 +72,8 @@ namespace OBLAVIK.XamarinApp.Models.Db
         public string Name { get; set; }
         public string Email { get; set; }
         public bool Active { get; set; }
+
+        // The driver picker shows each entry by its text.
+        public override string ToString() => Name;
     }
 }
