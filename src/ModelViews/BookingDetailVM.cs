@@ -310,7 +310,7 @@ namespace OBLAVIK.XamarinApp.ModelViews {
             SameDayReturnWaiting = MinutesHelper.MinutesToString(booking.SameDayReturnWaiting);
 
             var ride = new ListGroup {
-                Item("Datum a čas", date == null ? string.Empty : DateTimeHelper.ToCzechDateTime(DateTimeHelper.ConvertTimeFromUtc(date.Value))),
+                Item("Datum a čas", date == null ? string.Empty : DateTimeHelper.ToCzechDateTime(date.Value)),
                 // The return leg runs the route backwards, as in BookingItemVM.
                 Item("Odkud", takeReturn ? booking.DropLabel : booking.PickupLabel),
                 Item("Kam", takeReturn ? booking.PickupLabel : booking.DropLabel),

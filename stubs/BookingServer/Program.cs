@@ -164,8 +164,8 @@ void AddFlags(HttpContext http, JsonObject booking, JsonObject row)
 {
     row["IsMyBooking"] = Mine(http, booking, false);
     row["IsMyBookingReturn"] = Mine(http, booking, true);
-    row["AssignedDriver"] = LegDriver(booking, false);
-    row["AssignedDriverReturn"] = LegDriver(booking, true);
+    row["AssignedDriver"] = Master(http, booking, false) ? LegDriver(booking, false) : null;
+    row["AssignedDriverReturn"] = Master(http, booking, true) ? LegDriver(booking, true) : null;
 }
 
 IResult List(HttpContext http, Func<JsonObject, bool> filter, bool done)

@@ -46,7 +46,7 @@ namespace Phone
         public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
         public Color GetNamedColor(string name) => Color.Default;
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => new HttpClient().GetStreamAsync(uri);
-        public IIsolatedStorageFile GetUserStoreForApplication() => null; // no image cache off a device
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStore();
         public void OpenUriAction(Uri uri) => Console.WriteLine($"(opening {uri})");
         public void QuitApplication() => loop.Stop();
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 20));
@@ -59,6 +59,21 @@ namespace Phone
                 if (!callback()) timer.Dispose();
             }), null, interval, interval);
         }
+    }
+
+    // Image cache of UriImageSource, kept in a folder of the phone's data folder.
+    class FolderStore : IIsolatedStorageFile
+    {
+        readonly string root = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "store");
+        string Full(string path) => Path.Combine(root, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     class NoTicker : Ticker

@@ -216,7 +216,8 @@ namespace Phone
                     PrintList(list);
                     return;
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap:
-                    Print($"[{Add(new Action(() => tap.SendTapped(view)))}] {string.Join(" ", Find<Label>(view).Select(o => o.Text))}");
+                    var name = string.Join(" ", Find<Label>(view).Select(o => o.Text));
+                    Print($"[{Add(new Action(() => tap.SendTapped(view)))}] {(name.Length > 0 ? name : "(icon)")}");
                     return;
             }
             foreach (var child in ((IElementController)element).LogicalChildren) Walk(child);
