@@ -1,7 +1,8 @@
 // Stand-in for the shuttle company's booking server, which can't be had here: the same paths and
 // JSON fields as the app's ApiService reads, over users, drivers, bookings and commissions loaded
-// from data.json and kept in memory. Days in the data count from today (UTC), Time is UTC, and the
-// numbers under OnWay/InPlace/Done... are hours from the server's start.
+// from data.json and kept in memory. Days in the data count from today (UTC), Time is the ride's
+// time as the app shows it, and the numbers under OnWay/InPlace/Done... are hours from the server's
+// start.
 using System.Text.Json;
 using System.Text.Json.Nodes;
 

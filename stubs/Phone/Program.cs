@@ -154,6 +154,7 @@ namespace Phone
                     {
                         ((IPageController)visible)?.SendDisappearing();
                         visible = leaf;
+                        leaf.IsPlatformEnabled = true; // lets its alerts through, as a renderer does
                         ((IPageController)leaf).SendAppearing();
                         changed = true;
                     }
