@@ -39,6 +39,7 @@ namespace Phone
         readonly StringBuilder output = new StringBuilder();
         readonly List<object> controls = new List<object>();
         int pendingRequests;
+        int restingThreads = int.MaxValue;
         Page visible;
         object alert;
 
@@ -143,6 +144,7 @@ namespace Phone
         /// </summary>
         void Settle()
         {
+            string last = null;
             for (var quiet = 0; quiet < 4;)
             {
                 Thread.Sleep(40);
@@ -158,9 +160,25 @@ namespace Phone
                         ((IPageController)leaf).SendAppearing();
                         changed = true;
                     }
+                    // The pages load in async void methods that nobody awaits, so also wait for a still screen.
+                    var shown = Snapshot();
+                    changed |= shown != last;
+                    last = shown;
                 });
-                quiet = changed || Volatile.Read(ref pendingRequests) > 0 ? 0 : quiet + 1;
+                quiet = changed || Volatile.Read(ref pendingRequests) > 0 || PoolBusy() ? 0 : quiet + 1;
             }
+        }
+
+        /// <summary>
+        /// The database calls run on the thread pool; true while work queues there or more of its
+        /// threads run than ever did at rest (the host that runs this phone may keep some busy).
+        /// </summary>
+        bool PoolBusy()
+        {
+            ThreadPool.GetMaxThreads(out var max, out _);
+            ThreadPool.GetAvailableThreads(out var available, out _);
+            restingThreads = Math.Min(restingThreads, max - available);
+            return ThreadPool.PendingWorkItemCount > 0 || max - available > restingThreads;
         }
 
         static Page Leaf(Page page) => page switch
@@ -184,6 +202,20 @@ namespace Phone
             }
             Walk(visible);
             if (alert != null) Print("(an alert waits for: answer text)");
+        }
+
+        string Snapshot()
+        {
+            lock (output)
+            {
+                var (length, numbered) = (output.Length, controls.ToList());
+                PrintScreen();
+                var text = output.ToString(length, output.Length - length);
+                output.Length = length;
+                controls.Clear();
+                controls.AddRange(numbered);
+                return text;
+            }
         }
 
         int Add(object control)

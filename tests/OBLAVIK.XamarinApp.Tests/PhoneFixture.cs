@@ -47,15 +47,20 @@ namespace OBLAVIK.XamarinApp.Tests
 
         public string Screen() => Do("screen");
 
-        /// <summary>Taps the last numbered control on the screen whose line holds the text.</summary>
+        /// <summary>Taps the last numbered control on the screen whose line holds the text, waiting for it a while.</summary>
         public string Tap(string text) => Do("tap " + Number(text));
 
         public string Pick(string item) => Do($"pick {Number("picker:")} {item}");
 
         string Number(string text)
         {
-            var line = Screen().Split('\n').Last(o => o.StartsWith("[") && o.Contains(text));
-            return line.Substring(1, line.IndexOf(']') - 1);
+            for (var i = 0; ; i++)
+            {
+                var line = Screen().Split('\n').LastOrDefault(o => o.StartsWith("[") && o.Contains(text));
+                if (line != null) return line.Substring(1, line.IndexOf(']') - 1);
+                if (i == 50) throw new InvalidOperationException("no control with " + text);
+                Thread.Sleep(100);
+            }
         }
 
         public void SignOut()

@@ -48,6 +48,20 @@ namespace OBLAVIK.XamarinApp.Tests
         }
 
         [Fact]
+        public void TokenTheServerEndedSignsOut()
+        {
+            phone.SignIn();
+            using (var client = new System.Net.Http.HttpClient())
+            {
+                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + UserSettings.Token);
+                client.GetAsync(phone.Server + "/api/v1/logout").Wait();
+            }
+
+            phone.Do("refresh");
+            Assert.Contains("button: Přihlásit", phone.Screen());
+        }
+
+        [Fact]
         public void AppStartsOnLoginWithoutTokenAndOnMainPageWithOne()
         {
             phone.SignOut();
