@@ -17,7 +17,7 @@ namespace Phone
 {
     public class Program
     {
-        const string Help = "commands: screen | type N text | return N | tap N | refresh | pick N item | menu | back | offline | online | answer text | notify key=value... | tags | quit";
+        const string Help = "commands: screen | type N text | return N | tap N | refresh | pick N item | menu | back | offline | online | answer text | notify key=value... | notifyerror type message | tags | quit";
 
         public static void Main()
         {
@@ -114,6 +114,9 @@ namespace Phone
                     break;
                 case "notify":
                     CrossAzurePushNotification.Current.NotificationOpened(line.Split(' ').Skip(1).Select(o => o.Split('=', 2)).ToDictionary(o => o[0], o => (object)o[1]));
+                    break;
+                case "notifyerror":
+                    CrossAzurePushNotification.Current.NotificationError(args.Length > 1 ? args[1] : string.Empty, Enum.Parse<AzurePushNotificationErrorType>(args[0], true));
                     break;
                 case "tags": Print(string.Join(" ", CrossAzurePushNotification.Current.Tags)); break;
                 default: Print("unknown command; " + "type screen to see the page"); break;

@@ -133,9 +133,13 @@ namespace Xamarin.Essentials
         public static void Open(string number) => Console.WriteLine($"(dialing {number})");
     }
 
-    public class ShareTextRequest
+    public abstract class ShareRequestBase
     {
         public string Title { get; set; }
+    }
+
+    public class ShareTextRequest : ShareRequestBase
+    {
         public string Text { get; set; }
     }
 

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -72,6 +74,20 @@ namespace OBLAVIK.XamarinApp.Tests
             phone.Pick("Já");
             Assert.Null(Local(101).AssignedDriver);
             Assert.True(Local(101).IsMyBooking);
+        }
+
+        [Fact]
+        public void SharingARidePrintsItsReservation()
+        {
+            phone.SignIn();
+            phone.Tap("R104");
+            var console = Console.Out;
+            var shared = new StringWriter();
+            Console.SetOut(shared);
+            try { phone.Tap("Sdílet"); }
+            finally { Console.SetOut(console); }
+            Assert.Contains("(sharing \"Rezervace R104\")", shared.ToString());
+            Assert.Contains("Zákazník: Martin Horák", shared.ToString());
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 namespace OBLAVIK.XamarinApp.Tests
@@ -81,6 +83,17 @@ namespace OBLAVIK.XamarinApp.Tests
 
             phone.Do("notify OpenPage=Bookings");
             Assert.Contains("== Volné jízdy", phone.Screen());
+        }
+
+        [Fact]
+        public void NotificationErrorIsLogged()
+        {
+            var console = Console.Error;
+            var log = new StringWriter();
+            Console.SetError(log);
+            try { phone.Do("notifyerror RegistrationFailed no token"); }
+            finally { Console.SetError(console); }
+            Assert.Contains("Notification error message=no token, type=RegistrationFailed", log.ToString());
         }
     }
 }
