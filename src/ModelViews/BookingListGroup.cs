@@ -31,13 +31,12 @@ namespace OBLAVIK.XamarinApp.ModelViews {
         #region Constructors
 
         public BookingListGroup(DateTime datetime) : base() {
-            // Compares the calendar day of the given date with today and tomorrow in UTC, so near
-            // midnight the heading follows UTC, not the local day. Every other day gets a Czech
-            // date label.
-            if (datetime.Date == DateTime.UtcNow.Date) {
+            // Compares the calendar day of the given date with the local today and tomorrow. Every
+            // other day gets a Czech date label.
+            if (datetime.Date == DateTime.Today) {
                 Name = "Dnes";
             }
-            else if (datetime.Date == DateTime.UtcNow.AddDays(1).Date) {
+            else if (datetime.Date == DateTime.Today.AddDays(1)) {
                 Name = "Zítra";
             }
             else {

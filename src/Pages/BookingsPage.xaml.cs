@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using OBLAVIK.XamarinApp.Messages;
 using OBLAVIK.XamarinApp.ModelViews;
 using OBLAVIK.XamarinApp.Services;
@@ -67,10 +68,10 @@ namespace OBLAVIK.XamarinApp.Pages
         }
 
         /// <summary>
-        /// Because the method is async void, callers carry on as soon as it reaches its first
-        /// await.
+        /// OnAppearing does not wait for the returned task, so it carries on as soon as the method
+        /// reaches its first await; the refresh waits for it.
         /// </summary>
-        private async void LoadBookings(bool fromSync = false)
+        private async Task LoadBookings(bool fromSync = false)
         {
             Items.Clear();
 
@@ -94,7 +95,7 @@ namespace OBLAVIK.XamarinApp.Pages
                 // order, and within a date, outbound items come before return items.
                 var sortedItems = items1.OrderBy(o => o.Date);
 
-                foreach (var items in sortedItems.GroupBy(o => o.Date))
+                foreach (var items in sortedItems.GroupBy(o => o.Date.Date))
                 {
                     // group groups together
                     var list = new BookingListGroup(items.Key);
@@ -148,10 +149,10 @@ namespace OBLAVIK.XamarinApp.Pages
             ((ListView)sender).SelectedItem = null;
         }
 
-        private void MyListView_Refreshing(object sender, EventArgs e)
+        private async void MyListView_Refreshing(object sender, EventArgs e)
         {
             MyListView.IsRefreshing = true;
-            LoadBookings();
+            await LoadBookings();
             MyListView.IsRefreshing = false;
         }
     }

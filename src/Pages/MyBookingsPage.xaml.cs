@@ -1,14 +1,15 @@
 /*
  * Code-behind that fills a grouped list of the user's open trips and return trips. On each
  * appearance it loads bookings and drivers from the services, then syncs bookings from the server
- * when online and loads again. Drivers sync on the first appearance and on every pull-to-refresh.
- * LoadBookings refills the single Items collection that the list view is bound to. The sync and
- * load methods are async void, so callers never wait for them and their runs can overlap.
+ * when online and loads again. Drivers sync on the first appearance and on every pull-to-refresh,
+ * and the list loads again after them. LoadBookings refills the single Items collection that the
+ * list view is bound to. Only pull-to-refresh waits for the syncs, so their runs can overlap.
  */
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using Autofac;
 using OBLAVIK.XamarinApp.Helpers;
 using OBLAVIK.XamarinApp.Messages;
@@ -112,7 +113,7 @@ namespace OBLAVIK.XamarinApp.Pages
             }            
         }
 
-        private async void SyncBookings()
+        private async Task SyncBookings()
         {
             if (ConnectivityHelper.HasConnectivity)
             {
@@ -168,22 +169,22 @@ namespace OBLAVIK.XamarinApp.Pages
             }
         }
 
-        private async void SyncDrivers()
+        private async Task SyncDrivers()
         {
             if (ConnectivityHelper.HasConnectivity)
             {
                 await _driverService.SyncMyDrivers();
+                LoadBookings();
             }
         }
 
-        private void MyListView_Refreshing(object sender, EventArgs e)
+        private async void MyListView_Refreshing(object sender, EventArgs e)
         {
-            // The syncs are not awaited, so IsRefreshing resets at once; the list updates later
-            // through LoadBookings.
+            // IsRefreshing resets once both syncs have finished; the list updates through
+            // LoadBookings.
             MyListView.IsRefreshing = true;
 
-            SyncBookings();
-            SyncDrivers();
+            await Task.WhenAll(SyncBookings(), SyncDrivers());
 
             MyListView.IsRefreshing = false;
         }

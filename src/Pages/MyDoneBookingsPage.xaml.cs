@@ -16,6 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -84,7 +85,7 @@ namespace OBLAVIK.XamarinApp.Pages
             ((ListView)sender).SelectedItem = null;
         }
 
-        private async void SyncBookings()
+        private async Task SyncBookings()
         {
             if (ConnectivityHelper.HasConnectivity)
             {
@@ -140,13 +141,12 @@ namespace OBLAVIK.XamarinApp.Pages
             }
         }
 
-        private void MyListView_Refreshing(object sender, EventArgs e)
+        private async void MyListView_Refreshing(object sender, EventArgs e)
         {
             MyListView.IsRefreshing = true;
 
-            // SyncBookings is async void and is not awaited, so the next line clears the indicator
-            // as soon as the sync starts.
-            this.SyncBookings();
+            // The indicator stays until the sync has finished.
+            await this.SyncBookings();
             MyListView.IsRefreshing = false;
         }
     }

@@ -511,8 +511,8 @@ namespace OBLAVIK.XamarinApp.Services
 
         /// <summary>
         /// Sends an authenticated GET to ApiPath plus the given path and deserializes the body into
-        /// R. The status code is not checked; invalid JSON throws to the caller, and a body that
-        /// yields null is handled by the callers' null checks.
+        /// R. A failure status such as 401 (Unauthorized) throws to the caller, as does invalid
+        /// JSON, and a body that yields null is handled by the callers' null checks.
         /// </summary>
         private async Task<R> GetJsonAsync<R>(string endpoint)
         {
@@ -527,6 +527,7 @@ namespace OBLAVIK.XamarinApp.Services
             request.Headers.Add("Authorization", "Bearer " + UserSettings.Token);
 
             var response = await _httpClient.SendAsync(request);
+            response.EnsureSuccessStatusCode();
             var responseString = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<R>(responseString);

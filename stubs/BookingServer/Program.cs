@@ -45,7 +45,7 @@ var api = app.MapGroup("/api").AddEndpointFilter(async (context, next) =>
     {
         if (!header.StartsWith("Bearer ") || !tokens.TryGetValue(header[7..], out var user))
         {
-            return Results.Json("Unauthorized", statusCode: 401);
+            return Results.Unauthorized();
         }
         context.HttpContext.Items["user"] = user;
     }
