@@ -1,5 +1,5 @@
 /*
- * The controls and template loaders that InitializeComponent in XamarinApp.451e37f8.g.cs assigns
+ * The controls and template loaders that InitializeComponent in BookingDetailPage.Layout.cs assigns
  * and creates; each loader hands out a new cell from the page's own factories.
  */
 using Xamarin.Forms;
