@@ -66,7 +66,7 @@ namespace OBLAVIK.XamarinApp
 			});
 
 			// background
-			var awake = Task.Run(async () =>
+			Task.Run(async () =>
 			{
 				var pushNotificationService = IocManager.Container.Resolve<IPushNotificationService>();
 				await pushNotificationService.SubscribeTags();

@@ -5,6 +5,7 @@
  * date, sights flag and return driver. Driver IDs become names through the dictionary the caller
  * passes in, with a logged fallback label when a name is missing.
  */
+using Autofac;
 using OBLAVIK.XamarinApp.Helpers;
 using OBLAVIK.XamarinApp.Models.Api;
 using OBLAVIK.XamarinApp.Services;
@@ -149,7 +150,7 @@ namespace OBLAVIK.XamarinApp.ModelViews {
             // return date.
             Date = takeReturn ? (DateTime) booking.ReturnDate : (DateTime) booking.Date;
             IsSameDayReturn = booking.IsSameDayReturn;
-            Car = OBLAVIK.XamarinApp.Helpers.CarNameHelper.GetLabel(booking.CarInternalName, booking.CarCategoryClass);
+            Car = CarNameHelper.GetLabel(booking.CarInternalName, booking.CarCategoryClass);
             HasSights = takeReturn ? booking.HasSightsReturn : booking.HasSights;
             IsReturn = takeReturn;
 
@@ -172,7 +173,7 @@ namespace OBLAVIK.XamarinApp.ModelViews {
             // Any value above zero counts as a same-day return, so 0 gives false and 30 gives
             // true.
             IsSameDayReturn = booking.SameDayReturnWaiting > 0;
-            Car = OBLAVIK.XamarinApp.Helpers.CarNameHelper.GetLabel(booking.CarInternalName, booking.CarCategoryClass);
+            Car = CarNameHelper.GetLabel(booking.CarInternalName, booking.CarCategoryClass);
             HasSights = takeReturn ? booking.HasSightsReturn : booking.HasSights;
             IsReturn = takeReturn;
 
@@ -191,15 +192,15 @@ namespace OBLAVIK.XamarinApp.ModelViews {
         private string GetDriverName(int? driverID, Dictionary<int, string> drivers) {
             if (driverID == null) return string.Empty;
             if (drivers == null) return string.Empty;
-            if (drivers.ContainsKey((int) driverID)) {
-                return drivers[(int) driverID];
+            if (drivers.ContainsKey(driverID.Value)) {
+                return drivers[driverID.Value];
             }
             // The logger is resolved from the container on every miss, so the container must be
             // built before a row is created for an unknown driver.
-            Autofac.ResolutionExtensions.Resolve<ILogger>(IocManager.Container)
+            IocManager.Container.Resolve<ILogger>()
                 .Info("Driver without name", new Dictionary<string, string> { { "Driver", driverID.Value.ToString() } });
             // Fallback label: driver ID 7 yields "řidič číslo 7".
-            return string.Format("{0} {1}","řidič číslo", driverID.Value);
+            return $"řidič číslo {driverID.Value}";
         }
 
         #endregion

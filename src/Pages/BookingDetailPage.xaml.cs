@@ -69,10 +69,9 @@ namespace OBLAVIK.XamarinApp.Pages
 
         public async void LoadBooking(int oblavikID, bool takeReturn)
         {
-            var myX = new ObservableCollection<ListGroup>();
             // Starting from an empty collection hides groups from an earlier booking; offline with
             // no stored booking, it stays empty.
-            vm.ListData = myX;
+            vm.ListData = new ObservableCollection<ListGroup>();
 
             var booking = await _bookingService.GetBooking(oblavikID);
 

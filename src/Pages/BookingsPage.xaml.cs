@@ -81,29 +81,29 @@ namespace OBLAVIK.XamarinApp.Pages
 
                 // A single booking can yield two items: one for the outbound leg (flag false) and
                 // one for the return leg (flag true) when both filters match.
-                var items1 = bookings.Where(o => o.IsFreeBooking && o.Date != null)
+                var listItems = bookings.Where(o => o.IsFreeBooking && o.Date != null)
                                      .Select(o => new BookingItemVM(o, false, new Dictionary<int, string>()) { AssignedDriverName = string.Empty }).ToList();
 
-                var items2 = bookings.Where(o => o.IsFreeBookingReturn && o.IsReturn && o.ReturnDate != null)
+                var listItemsReturns = bookings.Where(o => o.IsFreeBookingReturn && o.IsReturn && o.ReturnDate != null)
                                      .Select(o => new BookingItemVM(o, true, new Dictionary<int, string>()) { AssignedDriverName = string.Empty }).ToList();
 
-                items1.AddRange(items2);
+                listItems.AddRange(listItemsReturns);
 
                 Items.Clear();
 
                 // GroupBy keeps keys in first-seen order, so groups come out in ascending date
                 // order, and within a date, outbound items come before return items.
-                var sortedItems = items1.OrderBy(o => o.Date);
+                var sortedItems = listItems.OrderBy(o => o.Date);
 
-                foreach (var items in sortedItems.GroupBy(o => o.Date.Date))
+                foreach (var group in sortedItems.GroupBy(o => o.Date.Date))
                 {
                     // group groups together
-                    var list = new BookingListGroup(items.Key);
+                    var list = new BookingListGroup(group.Key);
                     // The group is added before it is filled, and its items then reach the view
                     // through the group's own notifications.
                     Items.Add(list);
 
-                    foreach (var item in items)
+                    foreach (var item in group)
                     {
                         list.Add(item);
                     }
@@ -116,7 +116,7 @@ namespace OBLAVIK.XamarinApp.Pages
 
             // The loader is hidden when there are items, on the OnAppearing load, or when offline;
             // an online refresh that finds nothing leaves both controls as they were.
-            if (Items.Any() | fromSync || !ConnectivityHelper.HasConnectivity)
+            if (Items.Any() || fromSync || !ConnectivityHelper.HasConnectivity)
             {
                 loader.IsVisible = false;
                 noBookings.IsVisible = !Items.Any();

@@ -43,7 +43,7 @@ namespace OBLAVIK.XamarinApp.Pages
 
         async void LoadData()
         {
-            if (ConnectivityHelper.HasConnectivity == true)
+            if (ConnectivityHelper.HasConnectivity)
             {
                 var data = await _apiService.GetCommissions();
                 // Only items flagged CountToSum add to the total, e.g. 100 (flagged) and 50 (not
@@ -53,11 +53,11 @@ namespace OBLAVIK.XamarinApp.Pages
 
                 // Clearing first stops repeated appearances from adding duplicate rows.
                 vm.Commissions.Clear();
-                foreach (var acc in data.OrderByDescending(o => o.Created))
+                foreach (var commission in data.OrderByDescending(o => o.Created))
                 {
                     // Rows are ordered by the raw Created value, and each time is converted from
                     // UTC only for display.
-                    vm.Commissions.Add(new CommissionItemVM { Created = DateTimeHelper.ConvertTimeFromUtc(acc.Created), Title = acc.Title, Value = acc.Value });
+                    vm.Commissions.Add(new CommissionItemVM { Created = DateTimeHelper.ConvertTimeFromUtc(commission.Created), Title = commission.Title, Value = commission.Value });
                 }
 
             }

@@ -20,8 +20,7 @@ namespace OBLAVIK.XamarinApp.Pages
         {
             InitializeComponent();
 
-            var item = MasterPage;
-            item.ListView.ItemSelected += ListView_ItemSelected;
+            MasterPage.ListView.ItemSelected += ListView_ItemSelected;
         }
 
         void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)

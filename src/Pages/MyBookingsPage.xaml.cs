@@ -24,7 +24,7 @@ namespace OBLAVIK.XamarinApp.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyBookingsPage
     {
-        private ObservableCollection<BookingListGroup> ps;
+        private ObservableCollection<BookingListGroup> items;
         private IBookingService _bookingService;
         private IMessageBus _messageBus;
         private IDriverService _driverService;
@@ -39,7 +39,7 @@ namespace OBLAVIK.XamarinApp.Pages
         {
             get
             {
-                return ps;
+                return items;
             }
             set
             {
@@ -48,7 +48,7 @@ namespace OBLAVIK.XamarinApp.Pages
                     return;
                 }
 
-                ps = value;
+                items = value;
                 OnPropertyChanged(nameof(Items));
             }
         }
