@@ -12,10 +12,10 @@ namespace OBLAVIK.XamarinApp.Helpers
 
 			switch (paymentStatus)
 			{
-				case "Paid":
+				case OblavikConstants.Domain.PaymentStatus.Paid:
 					label = "Zaplaceno";
 					break;
-				case "NotPaid":
+				case OblavikConstants.Domain.PaymentStatus.NotPaid:
 					label = "Nezaplaceno";
 					break;
 			}

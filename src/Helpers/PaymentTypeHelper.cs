@@ -12,16 +12,16 @@ namespace OBLAVIK.XamarinApp.Helpers
 
 			switch (paymentType)
 			{
-				case "CashToDriver":
+				case OblavikConstants.Domain.PaymentType.CashToDriver:
 					label = "Hotově u řidiče";
 					break;
-				case "CardOnline":
+				case OblavikConstants.Domain.PaymentType.CardOnline:
 					label = "Kartou online";
 					break;
-				case "CardToDriver":
+				case OblavikConstants.Domain.PaymentType.CardToDriver:
 					label = "Kartou u řidiče";
 					break;
-				case "Invoice":
+				case OblavikConstants.Domain.PaymentType.Invoice:
 					label = "Faktura";
 					break;
 			}

@@ -24,11 +24,11 @@ namespace OBLAVIK.XamarinApp.Services
 
             // OpenPage takes precedence: when the key is present the booking keys are ignored, and
             // any value other than Bookings sends nothing.
-            if (dict.TryGetValue("OpenPage", out var openPageValue))
+            if (dict.TryGetValue(OblavikConstants.Notification.OpenPage.Key, out var openPageValue))
             {
                 var openPage = $"{openPageValue}";
 
-                if (openPage == "Bookings")
+                if (openPage == OblavikConstants.Notification.OpenPage.Pages.Bookings)
                 {
                     _messageBus.Send(new OpenBookingsPageMessage());
                 }
@@ -37,8 +37,8 @@ namespace OBLAVIK.XamarinApp.Services
             {
                 // Both booking keys must be present and must parse, one as an int and one as a
                 // bool, or no message is sent; the values are parsed from their string form.
-                if (dict.TryGetValue("OpenBookingID", out var openBookingIdValue) && int.TryParse($"{openBookingIdValue}", out var bookingId)
-                    && dict.TryGetValue("OpenBookingIsReturn", out var openBookingIsReturnValue) && bool.TryParse($"{openBookingIsReturnValue}", out var isReturn))
+                if (dict.TryGetValue(OblavikConstants.Notification.OpenBooking.ID, out var openBookingIdValue) && int.TryParse($"{openBookingIdValue}", out var bookingId)
+                    && dict.TryGetValue(OblavikConstants.Notification.OpenBooking.IsReturn, out var openBookingIsReturnValue) && bool.TryParse($"{openBookingIsReturnValue}", out var isReturn))
                 {
                     _messageBus.Send(new OpenBookingDetailMessage()
                     {
@@ -56,16 +56,16 @@ namespace OBLAVIK.XamarinApp.Services
         public async Task SubscribeTags()
         {
             var tags = new System.Collections.Generic.List<string>();
-            tags.Add("general");
+            tags.Add(OblavikConstants.Notification.Tag.General);
 
             if (!string.IsNullOrEmpty(UserSettings.UserEmail))
             {
-                tags.Add($"user_{HashHelper.GetSha1(UserSettings.UserEmail)}");
-                tags.Add("loggedIn");
+                tags.Add(string.Format(OblavikConstants.Notification.Tag.User, HashHelper.GetSha1(UserSettings.UserEmail)));
+                tags.Add(OblavikConstants.Notification.Tag.LoggedIn);
             }
             else
             {
-                tags.Add("notLoggedIn");
+                tags.Add(OblavikConstants.Notification.Tag.NotLoggedIn);
             }
 
             CrossAzurePushNotification.Current.RegisterForPushNotifications();
